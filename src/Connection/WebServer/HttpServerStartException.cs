@@ -1,0 +1,10 @@
+using System;
+
+namespace WebAppBridge.Connection.WebServer
+{
+    public class HttpServerStartException : Exception
+    {
+        public HttpServerStartException() : base()
+        { }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace WebAppBridge.Utilities
+{
+    public interface IActivePortLister
+    {
+        HashSet<int> GetActiveTcpPorts();
+    }
+}

@@ -1,0 +1,41 @@
+namespace WebAppBridge.Utilities
+{
+    public class PortFinder
+    {
+        private IActivePortLister activePortLister;
+
+        public PortFinder(IActivePortLister? activePortLister = null)
+        {
+            if (activePortLister == null)
+                this.activePortLister = new ActivePortLister();
+            else
+                this.activePortLister = activePortLister;
+        }
+
+        public int GetNextAvailablePort(int startingPort)
+        {
+            int port = startingPort;
+            var activePorts = activePortLister.GetActiveTcpPorts();
+
+            while (activePorts.Contains(port))
+            {
+                port += 1;
+            }
+
+            if (port == 65535)
+            {
+                port = startingPort - 1;
+
+                while (activePorts.Contains(port))
+                {
+                    port -= 1;
+                }
+
+                if (port < 0)
+                    return -1;
+            }
+
+            return port;
+        }
+    }
+}
