@@ -37,7 +37,7 @@ namespace WebAppBridge.Messaging
 
         public void Send(IMessage message)
         {
-            if (ConnectionState != WebSocketState.Open) return;
+            if (State != WebSocketState.Open) return;
 
             string messageJson = Json.Serialize(message);
             Send(messageJson);
