@@ -80,6 +80,16 @@ namespace WebAppBridge.Tests
 
         private Task<ClientWebSocket> Connect(string serviceId) => Connect(serviceId, bridge.GetAppUrl(serviceId));
 
+        private async Task<ClientWebSocket> StartAndConnectPastReplay()
+        {
+            bridge.Start();
+            var socket = await Connect("app");
+            Assert.Equal("ready", handler.Next());
+            await Receive(socket);
+            await Receive(socket);
+            return socket;
+        }
+
         private static async Task<JsonElement> Receive(ClientWebSocket socket)
         {
             using var cancel = new CancellationTokenSource(Timeout);
@@ -196,9 +206,7 @@ namespace WebAppBridge.Tests
         public async Task PassesCommandsAndMessagesFromTheWebApp()
         {
             bridge.RegisterWebService("app", handler);
-            bridge.Start();
-            using var socket = await Connect("app");
-            Assert.Equal("ready", handler.Next());
+            using var socket = await StartAndConnectPastReplay();
 
             await Send(socket, "{\"metadata\":{\"type\":\"command\"},\"data\":{\"commandId\":\"save\",\"args\":\"all\"}}");
             Assert.Equal("command save all", handler.Next());
@@ -211,11 +219,7 @@ namespace WebAppBridge.Tests
         public async Task SendsMessagesToTheWebApp()
         {
             IMessageDispatcher dispatcher = bridge.RegisterWebService("app", handler);
-            bridge.Start();
-            using var socket = await Connect("app");
-            Assert.Equal("ready", handler.Next());
-            await Receive(socket);
-            await Receive(socket);
+            using var socket = await StartAndConnectPastReplay();
 
             var message = new Message();
             message.metadata.type = MessageType.Log;
@@ -232,11 +236,7 @@ namespace WebAppBridge.Tests
         public async Task ForwardsHostEventsToTheWebApp()
         {
             bridge.RegisterWebService("app", handler);
-            bridge.Start();
-            using var socket = await Connect("app");
-            Assert.Equal("ready", handler.Next());
-            await Receive(socket);
-            await Receive(socket);
+            using var socket = await StartAndConnectPastReplay();
 
             var events = new EventManager();
             events.Dispatch(this, new ThemeChangeEvent { Theme = "dark" });
