@@ -169,6 +169,13 @@ namespace WebAppBridge.Tests
             await http.DeleteAsync(url);
             Assert.False(File.Exists(Path.Combine(docstore, "note.json")));
             Assert.Equal("\"webroot\"", await http.GetStringAsync(url));
+
+            var withoutDocstore = new AppBridge(root);
+            withoutDocstore.Start();
+            string other = withoutDocstore.GetAppUrl("app", "note.json");
+            Assert.Equal(HttpStatusCode.BadRequest, (await http.PostAsync(other, new StringContent("\"docstore\""))).StatusCode);
+            Assert.Equal("\"webroot\"", await http.GetStringAsync(other));
+            withoutDocstore.Stop();
         }
 
         [Fact]

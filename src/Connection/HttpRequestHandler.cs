@@ -35,6 +35,10 @@ namespace WebAppBridge.Connection
         private bool TryGetDocstorePath(string requestPath, out string filePath)
         {
             filePath = "";
+            if (string.IsNullOrEmpty(docstoreDirectory))
+            {
+                return false;
+            }
             try
             {
                 string basePath = Path.GetFullPath(docstoreDirectory + Path.DirectorySeparatorChar);
