@@ -26,7 +26,7 @@ namespace WebAppBridge.Events
 
         public void RemoveAllEventDispatchers()
         {
-            foreach (IMessageDispatcher eventDispatcher in eventDispatchers)
+            foreach (IMessageDispatcher eventDispatcher in new List<IMessageDispatcher>(eventDispatchers))
             {
                 RemoveEventDispatcher(eventDispatcher);
             }
