@@ -22,7 +22,7 @@ namespace WebAppBridge.Utilities
                 port += 1;
             }
 
-            if (port >= 65535)
+            if (port > 65535)
             {
                 port = startingPort - 1;
 
