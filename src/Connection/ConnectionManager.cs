@@ -78,6 +78,7 @@ namespace WebAppBridge.Connection
             catch (Exception e)
             {
                 Console.Error.WriteLine($"Failed to register web app: {e}");
+                activeConnections.Remove(serviceId);
             }
 
             return messageBroker;
