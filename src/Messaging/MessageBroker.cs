@@ -24,15 +24,11 @@ namespace WebAppBridge.Messaging
 
         /// <summary>
         /// Binds a message channel, setting it as the transport channel for both
-        /// sending and receiving messages.
+        /// receiving messages and, once its connection is ready, sending them.
         /// </summary>
         internal void BindMessageChannel(IMessageChannel messageChannel)
         {
             this.messageChannel = messageChannel;
-
-            // Messages sent from the producer to the web app consumer
-            // (via the MessageBroker.Send method)
-            messageDispatcher.BindMessageChannel(messageChannel);
 
             // Register app events
             eventProxy.RegisterEventSubscriber(messageDispatcher);
@@ -47,6 +43,10 @@ namespace WebAppBridge.Messaging
             if (messageChannel != null)
             {
                 messageChannel.OnConnectionReadyEvent -= HandleOnConnectionReady;
+
+                // Messages sent from the producer to the web app consumer
+                // (via the MessageBroker.Send method)
+                messageDispatcher.BindMessageChannel(messageChannel);
             }
 
             // Replay events before exposing the connection to the WAB API.
