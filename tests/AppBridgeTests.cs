@@ -170,6 +170,11 @@ namespace WebAppBridge.Tests
             Assert.False(File.Exists(Path.Combine(docstore, "note.json")));
             Assert.Equal("\"webroot\"", await http.GetStringAsync(url));
 
+            await http.PostAsync(url + "?v=2", new StringContent("\"again\""));
+            Assert.Equal("\"again\"", await http.GetStringAsync(url));
+            await http.DeleteAsync(url + "?v=2");
+            Assert.False(File.Exists(Path.Combine(docstore, "note.json")));
+
             var withoutDocstore = new AppBridge(root);
             withoutDocstore.Start();
             string other = withoutDocstore.GetAppUrl("app", "note.json");

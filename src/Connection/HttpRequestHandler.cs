@@ -107,7 +107,7 @@ namespace WebAppBridge.Connection
         {
             HttpListenerRequest request = e.Request;
 
-            if (!TryGetDocstorePath(request.RawUrl, out var filePath))
+            if (!TryGetDocstorePath(StripQueryString(request.RawUrl), out var filePath))
             {
                 e.Response.StatusCode = (int)HttpStatusCode.BadRequest;
                 return;
@@ -122,7 +122,7 @@ namespace WebAppBridge.Connection
         public void Delete(object sender, HttpRequestEventArgs e)
         {
             HttpListenerRequest request = e.Request;
-            if (!TryGetDocstorePath(request.RawUrl, out var filePath))
+            if (!TryGetDocstorePath(StripQueryString(request.RawUrl), out var filePath))
             {
                 e.Response.StatusCode = (int)HttpStatusCode.BadRequest;
                 return;
