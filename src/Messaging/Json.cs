@@ -49,8 +49,7 @@ namespace WebAppBridge.Messaging
         {
             try
             {
-                string json = JsonSerializer.Serialize(obj, options: null);
-                return json!;
+                return JsonSerializer.Serialize(obj, options: null);
             }
             catch (Exception ex)
             {
@@ -61,23 +60,21 @@ namespace WebAppBridge.Messaging
 
         public static string Serialize(Type t, object obj)
         {
+            try
             {
-                try
+                using (var memoryStream = new MemoryStream())
                 {
-                    using (var memoryStream = new MemoryStream())
+                    DataContractJsonSerializerSettings settings = new DataContractJsonSerializerSettings { UseSimpleDictionaryFormat = true };
+                    new DataContractJsonSerializer(t, settings).WriteObject(memoryStream, obj);
+                    memoryStream.Position = 0;
+                    using (var reader = new StreamReader(memoryStream))
                     {
-                        DataContractJsonSerializerSettings settings = new DataContractJsonSerializerSettings { UseSimpleDictionaryFormat = true };
-                        new DataContractJsonSerializer(t, settings).WriteObject(memoryStream, obj);
-                        memoryStream.Position = 0;
-                        using (var reader = new StreamReader(memoryStream))
-                        {
-                            return reader.ReadToEnd();
-                        }
+                        return reader.ReadToEnd();
                     }
-                } catch (Exception ex)
-                {
-                    Console.Error.WriteLine($"Failed to serialize object into json string: {ex}");
                 }
+            } catch (Exception ex)
+            {
+                Console.Error.WriteLine($"Failed to serialize object into json string: {ex}");
             }
             return null!;
         }
