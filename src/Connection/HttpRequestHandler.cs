@@ -87,9 +87,7 @@ namespace WebAppBridge.Connection
             {
                 // file does not exist then fallback on existing "webroot" convention
                 path = GetNormalizedPath(StripQueryString(path));
-                bool isReadFile = e.TryReadFile(path, out content);
-
-                if (!isReadFile)
+                if (!e.TryReadFile(path, out content))
                 {
                     response.StatusCode = (int)HttpStatusCode.NotFound;
                     return;
