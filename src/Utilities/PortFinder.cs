@@ -1,3 +1,5 @@
+using System.Net;
+
 namespace WebAppBridge.Utilities
 {
     public class PortFinder
@@ -22,7 +24,7 @@ namespace WebAppBridge.Utilities
                 port += 1;
             }
 
-            if (port > 65535)
+            if (port > IPEndPoint.MaxPort)
             {
                 port = startingPort - 1;
 
