@@ -26,8 +26,8 @@ namespace WebAppBridge.Messaging
         }
         protected override void OnMessage(MessageEventArgs e)
         {
-            Message data = (Message)Json.Deserialize(typeof(Message), e.Data);
-            OnMessageEvent!(this, data);
+            Message message = (Message)Json.Deserialize(typeof(Message), e.Data);
+            OnMessageEvent!(this, message);
         }
 
         protected override void OnOpen()
