@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Text.Json.Serialization;
 
-
 namespace WebAppBridge.Data
 {
     [DataContract]
