@@ -95,8 +95,7 @@ namespace WebAppBridge.Connection
 
         public void Dispose()
         {
-            RemoveAllServices();
-            httpServer.Stop();
+            Stop();
         }
     }
 }
